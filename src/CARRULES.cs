@@ -28,6 +28,7 @@ public class CARRULES : MonoBehaviour
     public virtual void Start ()
     {
         timerText.guiText.text = (maxGameTime - gameTimer).ToString () + "/" + maxGameTime.ToString ();
+        Main ();
     }
 
     // Update is called once per frame
