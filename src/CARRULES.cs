@@ -52,25 +52,25 @@ public class CARRULES : MonoBehaviour
             // The counter cycles every 26 frames. Lamps appear 14 frames after each row of
             // buildings.
             if (14 == buildingCountdown) {
-                Instantiate (streetLamp, new Vector3 (230, 0, -12), new Quaternion (0f, 0f, 0f, 0f));
+                Instantiate (streetLamp, new Vector3 (230, 0, -12), new Quaternion (0f, 0f, 0f, 1f));
                 Instantiate (streetLamp, new Vector3 (230, 0, 12), new Quaternion (0f, 1f, 0f, 0f));
             }
             if (buildingCountdown > 25) {
                 buildingCountdown = 0;
-                Instantiate (building, new Vector3 (230, -200, -20), new Quaternion (0f, 0f, 0f, 0f));
-                Instantiate (building, new Vector3 (230, -200, +20), new Quaternion (0f, 0f, 0f, 0f));
-                Instantiate (building, new Vector3 (230, -200, -40), new Quaternion (0f, 0f, 0f, 0f));
-                Instantiate (building, new Vector3 (230, -200, +40), new Quaternion (0f, 0f, 0f, 0f));
-                Instantiate (building, new Vector3 (230, -200, -65), new Quaternion (0f, 0f, 0f, 0f));
-                Instantiate (building, new Vector3 (230, -200, +65), new Quaternion (0f, 0f, 0f, 0f));
+                Instantiate (building, new Vector3 (230, -200, -20), new Quaternion (0f, 0f, 0f, 1f));
+                Instantiate (building, new Vector3 (230, -200, +20), new Quaternion (0f, 0f, 0f, 1f));
+                Instantiate (building, new Vector3 (230, -200, -40), new Quaternion (0f, 0f, 0f, 1f));
+                Instantiate (building, new Vector3 (230, -200, +40), new Quaternion (0f, 0f, 0f, 1f));
+                Instantiate (building, new Vector3 (230, -200, -65), new Quaternion (0f, 0f, 0f, 1f));
+                Instantiate (building, new Vector3 (230, -200, +65), new Quaternion (0f, 0f, 0f, 1f));
             }
             // The integer Range excludes its upper bound: a 1 in 50 chance per frame. The lane z
             // is an integer from -10 to 9.
             if (0 == Random.Range (0, 50)) {
-                Instantiate (oncomingTraffic, new Vector3 (230, -200, Random.Range (-10, 10)), new Quaternion (0f, 0f, 0f, 0f));
+                Instantiate (oncomingTraffic, new Vector3 (230, -200, Random.Range (-10, 10)), new Quaternion (0f, 0f, 0f, 1f));
             }
             if (0 == Random.Range (0, 100)) {
-                Instantiate (otherTraffic, new Vector3 (230, -200, Random.Range (-10, 10)), new Quaternion (0f, 0f, 0f, 0f));
+                Instantiate (otherTraffic, new Vector3 (230, -200, Random.Range (-10, 10)), new Quaternion (0f, 0f, 0f, 1f));
             }
         }
     }

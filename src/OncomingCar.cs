@@ -45,7 +45,7 @@ public class OncomingCar : MonoBehaviour
         if (other.CompareTag ("Finish")) {
             
             Scorekeeper.playerScore -= 200;
-            Instantiate (explosionPrefab, transform.position, new Quaternion (0f, 0f, 0f, 0f));
+            Instantiate (explosionPrefab, transform.position, new Quaternion (0f, 0f, 0f, 1f));
             // Destroy is deferred until the end of the frame, so the lines after it still run.
             Destroy (this.gameObject);
             var blehScript = (FuckingCarScript)other.transform.parent.gameObject.GetComponent ("FuckingCarScript");

@@ -68,7 +68,7 @@ public class TrafficCar : MonoBehaviour
         if (-10 == transform.position.z) {
             hitPlayerDir.z = hitPlayerDir.z * -0.9f;
             if (isWeapon) {
-                Instantiate (sparkBlast, transform.position + new Vector3 (0, 0, -1), new Quaternion (0f, 0f, 0f, 0f));
+                Instantiate (sparkBlast, transform.position + new Vector3 (0, 0, -1), new Quaternion (0f, 0f, 0f, 1f));
             }
         }
     }
@@ -85,7 +85,7 @@ public class TrafficCar : MonoBehaviour
             hitPlayerDir = (transform.position - other.transform.position).normalized;
             var destructionAhead = (FuckingCarScript)other.gameObject.GetComponent ("FuckingCarScript");
             destructionAhead.shake++;
-            Instantiate (sparkBlast, transform.position + new Vector3 (0, 0, 1), new Quaternion (0f, 0f, 0f, 0f));
+            Instantiate (sparkBlast, transform.position + new Vector3 (0, 0, 1), new Quaternion (0f, 0f, 0f, 1f));
         }
         // Pushing another traffic car arms that car and adds 10 to this car's value, but leaves
         // the combo unchanged.
@@ -96,13 +96,13 @@ public class TrafficCar : MonoBehaviour
             otherScript.isWeapon = true;
             otherScript.hitPlayer = 1f;
             otherScript.hitPlayerDir = (other.transform.position - transform.position).normalized;
-            Instantiate (sparkBlast, (transform.position + other.transform.position) / 2, new Quaternion (0f, 0f, 0f, 0f));
+            Instantiate (sparkBlast, (transform.position + other.transform.position) / 2, new Quaternion (0f, 0f, 0f, 1f));
         }
         // Oncoming cars are destroyed only by armed cars, so an unhit car simply passes through.
         if (other.CompareTag ("OncomingCar") && (isWeapon == true)) {
             combo++;
             onboardScore += 100;
-            Instantiate (explosionPrefab, other.transform.position, new Quaternion (0f, 0f, 0f, 0f));
+            Instantiate (explosionPrefab, other.transform.position, new Quaternion (0f, 0f, 0f, 1f));
             Destroy (other.gameObject);
         }
     }

@@ -27,7 +27,7 @@ public class WiperCode : MonoBehaviour
             // Each step is π/16, so a full sweep takes 32 frames.
             wiperRotation += 0.19634955f;
         }
-        if (wiperRotation == 2f * (Mathf.PI)) {
+        if (wiperRotation >= 2f * (Mathf.PI)) {
             wiperRotation = 0;
         }
         // The angle swings between -40 and 80 degrees.

@@ -42,7 +42,7 @@ public class JobTests
 
     static T Spawn<T> (Transform prefab, float x, float z) where T : Component
     {
-        var copy = (Transform)UnityEngine.Object.Instantiate (prefab, new Vector3 (x, -200f, z), new Quaternion ());
+        var copy = (Transform)UnityEngine.Object.Instantiate (prefab, new Vector3 (x, -200f, z), new Quaternion (0f, 0f, 0f, 1f));
         return (T)copy.gameObject.GetComponent (typeof (T).Name);
     }
 
