@@ -18,17 +18,17 @@ public class BuildingBehaviour : MonoBehaviour
     public virtual void Start ()
     {
         // Random.Range with floats includes both ends, so the width stays within 0.8 to 2.5.
-        var bleh = Random.Range (0.8f, 2.5f);
+        var newScale = Random.Range (0.8f, 2.5f);
         var scale = transform.localScale;
-        scale.x = bleh;
+        scale.x = newScale;
         transform.localScale = scale;
-        bleh = Random.Range (0.8f, 1.5f);
+        newScale = Random.Range (0.8f, 1.5f);
         scale = transform.localScale;
-        scale.y = bleh;
+        scale.y = newScale;
         transform.localScale = scale;
-        bleh = Random.Range (0.8f, 2.2f);
+        newScale = Random.Range (0.8f, 2.2f);
         scale = transform.localScale;
-        scale.z = bleh;
+        scale.z = newScale;
         transform.localScale = scale;
 
     }
@@ -43,9 +43,9 @@ public class BuildingBehaviour : MonoBehaviour
         pos.x = transform.position.x - 1.0f;
         transform.position = pos;
         if (true == rotates) {
-            var something = transform.position.y / rotateAmount;
+            var newRotZ = transform.position.y / rotateAmount;
             var rot = transform.rotation;
-            rot.z = something;
+            rot.z = newRotZ;
             transform.rotation = rot;
         }
         if (true == rotates) {

@@ -48,8 +48,8 @@ public class OncomingCar : MonoBehaviour
             Instantiate (explosionPrefab, transform.position, new Quaternion (0f, 0f, 0f, 1f));
             // Destroy is deferred until the end of the frame, so the lines after it still run.
             Destroy (this.gameObject);
-            var blehScript = (FuckingCarScript)other.transform.parent.gameObject.GetComponent ("FuckingCarScript");
-            blehScript.shake += 2;
+            var carScript = (FuckingCarScript)other.transform.parent.gameObject.GetComponent ("FuckingCarScript");
+            carScript.shake += 2;
         }
         
     }

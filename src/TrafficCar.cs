@@ -83,8 +83,8 @@ public class TrafficCar : MonoBehaviour
             hitPlayer = 1f;
             isWeapon = true;
             hitPlayerDir = (transform.position - other.transform.position).normalized;
-            var destructionAhead = (FuckingCarScript)other.gameObject.GetComponent ("FuckingCarScript");
-            destructionAhead.shake++;
+            var carScript = (FuckingCarScript)other.gameObject.GetComponent ("FuckingCarScript");
+            carScript.shake++;
             Instantiate (sparkBlast, transform.position + new Vector3 (0, 0, 1), new Quaternion (0f, 0f, 0f, 1f));
         }
         // Pushing another traffic car arms that car and adds 10 to this car's value, but leaves
