@@ -59,15 +59,13 @@ public class BuildingBehaviour : MonoBehaviour
         // Any positive height is clamped back to 0, so a building never rises above the ground
         // plane.
         if (0 < (transform.position.y)) {
-            var newZ = 0;
             var rot = transform.rotation;
-            rot.z = newZ;
+            rot.z = 0;
             transform.rotation = rot;
         }
         if (0 < (transform.position.y)) {
-            var newPosY = 0;
             pos = transform.position;
-            pos.y = newPosY;
+            pos.y = 0;
             transform.position = pos;
         }
         // Once well past the camera the building is destroyed, which keeps spawned objects from

@@ -17,31 +17,31 @@ public class FuckingCameraScript : MonoBehaviour
     {
         // theCar must carry a FuckingCarScript, because shake is read from it every frame.
         carScript = (FuckingCarScript)theCar.GetComponent ("FuckingCarScript");
-        cameraRotation = (transform).rotation;
+        cameraRotation = transform.rotation;
     }
 	
     // Update is called once per frame
     public virtual void Update ()
     {
         
-        (transform as Transform).LookAt (targetLook);
+        transform.LookAt (targetLook);
 
         // The jitter is ±(0.3 + shake) degrees on each axis. With shake at its cap of 3 that is
         // ±3.3.
         var newAngleX = transform.rotation.eulerAngles.x + Random.Range (-0.3f - carScript.shake, 0.3f + carScript.shake);
-        var quaternion = (transform).rotation;
+        var quaternion = transform.rotation;
         Vector3 angles = quaternion.eulerAngles;
         angles.x = newAngleX;
         quaternion.eulerAngles = angles;
         transform.rotation = quaternion;
         var newAngleY = transform.rotation.eulerAngles.y + Random.Range (-0.3f - carScript.shake, 0.3f + carScript.shake);
-        quaternion = (transform).rotation;
+        quaternion = transform.rotation;
         angles = quaternion.eulerAngles;
         angles.y = newAngleY;
         quaternion.eulerAngles = angles;
         transform.rotation = quaternion;
         var newAngleZ = transform.rotation.eulerAngles.z + Random.Range (-0.3f - carScript.shake, 0.3f + carScript.shake);
-        quaternion = (transform).rotation;
+        quaternion = transform.rotation;
         angles = quaternion.eulerAngles;
         angles.z = newAngleZ;
         quaternion.eulerAngles = angles;

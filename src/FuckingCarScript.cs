@@ -34,13 +34,13 @@ public class FuckingCarScript : MonoBehaviour
         transform.position = pos;
         // The car leans by five times its sideways movement this frame, plus random shake.
         var newAngleX = (oldPosition - transform.position.z) * 5 + Random.Range (-shake, shake);
-        var quaternion = (transform).localRotation;
+        var quaternion = transform.localRotation;
         Vector3 angles = quaternion.eulerAngles;
         angles.x = newAngleX;
         quaternion.eulerAngles = angles;
         transform.localRotation = quaternion;
         var newAngleZ = Random.Range (-shake, shake);
-        quaternion = (transform).localRotation;
+        quaternion = transform.localRotation;
         angles = quaternion.eulerAngles;
         angles.z = newAngleZ;
         quaternion.eulerAngles = angles;

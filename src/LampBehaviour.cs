@@ -26,9 +26,8 @@ public class LampBehaviour : MonoBehaviour
         pos.y = ypos;
         transform.position = pos;
         if (0 < (transform.position.y)) {
-            var newPosY = 0;
             pos = transform.position;
-            pos.y = newPosY;
+            pos.y = 0;
             transform.position = pos;
         }
         if (-50.0f > transform.position.x) {

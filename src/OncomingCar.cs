@@ -27,9 +27,8 @@ public class OncomingCar : MonoBehaviour
         pos.y = ypos;
         transform.position = pos;
         if (0 < (transform.position.y)) {
-            var newPosY = 0;
             pos = transform.position;
-            pos.y = newPosY;
+            pos.y = 0;
             transform.position = pos;
         }
         if (-100.0f > transform.position.x) {

@@ -33,9 +33,8 @@ public class TrafficCar : MonoBehaviour
         pos.y = ypos;
         transform.position = pos;
         if (0 < (transform.position.y)) {
-            var newPosY = 0;
             pos = transform.position;
-            pos.y = newPosY;
+            pos.y = 0;
             transform.position = pos;
         }
         if (-50.0f > transform.position.x) {
@@ -90,9 +89,8 @@ public class TrafficCar : MonoBehaviour
         // Pushing another traffic car arms that car and adds 10 to this car's value, but leaves
         // the combo unchanged.
         if (other.CompareTag ("Traffic")) {
-            TrafficCar otherScript = null;
             onboardScore += 10;
-            otherScript = (TrafficCar)other.gameObject.GetComponent ("TrafficCar");
+            var otherScript = (TrafficCar)other.gameObject.GetComponent ("TrafficCar");
             otherScript.isWeapon = true;
             otherScript.hitPlayer = 1f;
             otherScript.hitPlayerDir = (other.transform.position - transform.position).normalized;
