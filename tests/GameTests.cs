@@ -8,12 +8,12 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, then the rules and branches they rest on, all through the
-/// levels that example/ builds and the stand-in's frame loop.
+/// The menu, the round and each script's rules and branches, all through the levels that example/
+/// builds and the stand-in's frame loop.
 /// </summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests ()
+    public GameTests ()
     {
         PlayerPrefs.path = Path.GetTempFileName ();
         Scorekeeper.playerScore = 0;
